@@ -1,0 +1,118 @@
+using System;
+using System.Reflection;
+using Origami.Collections;
+
+namespace Origami.Help
+{
+    public class OReflex
+    {
+        public OReflex()
+        {
+        }
+
+        public static T NewClass<T>(string className)
+        {
+            // Type.GetType with a bare class name only searches the calling assembly and mscorlib,
+            // so other types need an assembly-qualified name. A null result makes CreateInstance
+            // throw.
+            Type t = Type.GetType(className);
+            object o = Activator.CreateInstance(t);
+            return (T)o;
+        }
+
+        public static T NewClass<T>(string className, params object[] args)
+        {
+            Type t = Type.GetType(className);
+            object o = Activator.CreateInstance(t, args);
+            return (T)o;
+        }
+
+        public static T NewClass<T>(Type t, params object[] args)
+        {
+            object o = Activator.CreateInstance(t, args);
+            return (T)o;
+        }
+
+        /// <summary>
+        /// Despite the name, this needs a public parameterless constructor, because an instance is
+        /// always created and passed as the target. GetMethod only finds public members.
+        /// </summary>
+        public static void RunStaticMethod(string className, string staticMethod)
+        {
+            Type t = Type.GetType(className);
+            var method = t.GetMethod(staticMethod);
+            object o = Activator.CreateInstance(t);
+            method.Invoke(o, new object[0]);
+        }
+
+        public static void RunStaticMethod(string className, string staticMethod, params object[] args)
+        {
+            Type t = Type.GetType(className);
+            var method = t.GetMethod(staticMethod);
+            object o = Activator.CreateInstance(t);
+            method.Invoke(o, args);
+        }
+
+        public static T RunStaticMethod<T>(string className, string staticMethod)
+        {
+            Type t = Type.GetType(className);
+            var method = t.GetMethod(staticMethod);
+            object o = Activator.CreateInstance(t);
+            return (T)method.Invoke(o, new object[0]);
+        }
+
+        public static T RunStaticMethod<T>(string className, string staticMethod, params object[] args)
+        {
+            Type t = Type.GetType(className);
+            var method = t.GetMethod(staticMethod);
+            object o = Activator.CreateInstance(t);
+            return (T)method.Invoke(o, args);
+        }
+
+        public static T RunStaticMethod_Adv<T>(string className, string methodName, params object[] args)
+        {
+            return (T)RunStaticMethod_Adv("Assembly-CSharp.dll", className, methodName, args);
+        }
+        
+
+
+        public static object RunStaticMethod_Adv(string className, string methodName, params object[] args)
+        {
+            return RunStaticMethod_Adv("Assembly-CSharp.dll",className,methodName,args);
+        }
+
+        public static T RunStaticMethod_Adv<T>(string dllName, string className, string methodName, params object[] args)
+        {
+            return (T)RunStaticMethod_Adv(dllName,className,methodName,args);
+        }
+
+        /// <summary>
+        /// Picks assemblies whose CodeBase path ends with dllName. Assemblies without the class are
+        /// skipped, and it returns null when no assembly matches. Only the first assembly holding
+        /// the class is used.
+        /// </summary>
+        public static object RunStaticMethod_Adv(string dllName, string className, string methodName, params object[] args)
+        {
+            object o = null;
+            Assembly[] Assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            string temp = string.Empty;
+            foreach (Assembly asm in Assemblies)
+            {
+                temp = asm.CodeBase;
+                if (temp.EndsWith(dllName))
+                {
+                    Type t = asm.GetType(className);
+					if(t == null)
+					{
+						continue;
+					}
+                    MethodInfo method = t.GetMethod(methodName);
+                    object oo = Activator.CreateInstance(t);
+                    o = method.Invoke(oo, args);
+                    return o;
+                }
+            }
+            return o;
+        }
+    }
+}
