@@ -1,4 +1,3 @@
-using SGCom;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -334,11 +334,11 @@ namespace Origami.IO
 
 		private static string FixToSysPath (string path)
 		{
-			// The trailing backslash makes the later Replace swap whole path segments, e.g.
-			// "D:/src" becomes "D:\src\".
-			path = path.Replace ('/', '\\');
-			if (!path.EndsWith ("\\")) {
-				path += "\\";
+			// The trailing separator makes the later Replace swap whole path segments, e.g.
+			// "D:/src" becomes "D:\src\" on Windows, "/src/" elsewhere.
+			path = path.Replace ('/', Path.DirectorySeparatorChar).Replace ('\\', Path.DirectorySeparatorChar);
+			if (!path.EndsWith (Path.DirectorySeparatorChar.ToString ())) {
+				path += Path.DirectorySeparatorChar;
 			}
 
 			return path;
