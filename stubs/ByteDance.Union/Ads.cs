@@ -65,15 +65,18 @@ namespace ByteDance.Union
     public sealed class NativeAdManager
     {
         static NativeAdManager _i;
-        readonly Dictionary<int, ExpressAd> _ads = new Dictionary<int, ExpressAd>();
+        // 未销毁的模板广告
+        public readonly Dictionary<int, ExpressAd> Live = new Dictionary<int, ExpressAd>();
         int _next;
+
+        static NativeAdManager() { FrameDriver.Resetting += () => _i = null; }
 
         public static NativeAdManager Instance() { return _i ?? (_i = new NativeAdManager()); }
 
         internal ExpressAd Add(ExpressAd ad)
         {
             ad.handle = ++_next;
-            _ads[ad.handle] = ad;
+            Live[ad.handle] = ad;
             return ad;
         }
 
@@ -81,14 +84,14 @@ namespace ByteDance.Union
         public void ShowExpressBannerAd(AndroidJavaObject activity, int handle, IExpressAdInteractionListener l, IDislikeInteractionListener d) { Show(handle, l, d); }
         public void ShowExpressInterstitialAd(AndroidJavaObject activity, int handle, IExpressAdInteractionListener l) { Show(handle, l, null); }
 
-        public void DestoryExpressAd(int handle) { _ads.Remove(handle); }
+        public void DestoryExpressAd(int handle) { Live.Remove(handle); }
 
         // Stand-in only: the player picks a reason in the dislike dialog of a shown ad.
-        public void Dislike(int handle, int index, string reason) { _ads[handle].Dislike.OnSelected(index, reason); }
+        public void Dislike(int handle, int index, string reason) { Live[handle].Dislike.OnSelected(index, reason); }
 
         void Show(int handle, IExpressAdInteractionListener l, IDislikeInteractionListener d)
         {
-            ExpressAd ad = _ads[handle];
+            ExpressAd ad = Live[handle];
             ad.Dislike = d;
             l.OnAdShow(ad);
             l.OnAdClose(ad);
@@ -102,10 +105,10 @@ namespace com.bytedance.android
     public class NativeAdManager
     {
         static readonly NativeAdManager _i = new NativeAdManager();
-        public readonly List<object> Shown = new List<object>();
 
         public static NativeAdManager getNativeAdManager() { return _i; }
-        public void showNativeBannerAd(object activity, object ad) { Shown.Add(ad); }
-        public void showNativeIntersititialAd(object activity, object ad) { Shown.Add(ad); }
+        // 在设备上显示; 这里只有桥记下的调用
+        public void showNativeBannerAd(object activity, object ad) { }
+        public void showNativeIntersititialAd(object activity, object ad) { }
     }
 }

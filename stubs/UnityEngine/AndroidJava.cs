@@ -15,11 +15,7 @@ namespace UnityEngine
         readonly Type _class;
         readonly object _obj;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            _class = ClassOf(className);
-            _obj = Activator.CreateInstance(_class, Unwrap(args));
-        }
+        static AndroidJavaObject() { FrameDriver.Resetting += Calls.Clear; }
 
         // 包装一个已有的 Java 对象 (null 为类本身)
         internal AndroidJavaObject(Type cls, object obj)
@@ -36,6 +32,7 @@ namespace UnityEngine
         public void Call(string method, params object[] args) { Invoke(method, args); }
         public T Call<T>(string method, params object[] args) { return As<T>(Invoke(method, args)); }
         public T CallStatic<T>(string method, params object[] args) { return As<T>(Invoke(method, args)); }
+        public void CallStatic(string method, params object[] args) { Invoke(method, args); }
 
         public T GetStatic<T>(string field)
         {
@@ -85,5 +82,14 @@ namespace com.unity3d.player
     public class UnityPlayer
     {
         public static object currentActivity = new object();
+    }
+}
+
+namespace com.rennotia
+{
+    // The platform SDK (NSDK0's commands): its commands (Download, ...) are the platform's; here the bridge keeps the call.
+    public class NSDK
+    {
+        public static void Run(string name, string json) { }
     }
 }

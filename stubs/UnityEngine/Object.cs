@@ -136,7 +136,7 @@ namespace UnityEngine
         {
             if (c is Behaviour b) b.Kill();
             c._destroyed = true;
-            _components.Remove(c);
+            _components.RemoveAll(x => ReferenceEquals(x, c));
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -287,6 +287,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(_gameObject.GetComponents<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }

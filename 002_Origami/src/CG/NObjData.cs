@@ -165,7 +165,7 @@ namespace CG
 
         private int _key_RecycleID = 0;
 
-        private RENNOTIA.NTimerG.NTimerGDate _runT;
+        private RENNOTIA.NTimerS.NTimerGDate _runT;
         /// <summary>
         /// 指定时间回收自己的协程
         /// </summary>

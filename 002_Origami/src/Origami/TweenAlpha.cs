@@ -1,7 +1,6 @@
 namespace Origami {
     using UnityEngine;
     using UnityEngine.UI;
-    using OEvent;
     using Origami;
     /// <summary>
     /// Sets the alpha of every Graphic under this object, including inactive children, along a

@@ -2,7 +2,6 @@ namespace Origami {
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using OEvent;
     using Origami;
     /// <summary>
     /// Fades every IUIMeshAlpha under this object, scaling each by its starting alpha.

@@ -2,7 +2,6 @@ namespace Origami {
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using OEvent;
     /// <summary>
     /// Time-based tween driven from LateUpdate; _process runs from 0 to _duration and subclasses
     /// map it to a value in UpdateState.

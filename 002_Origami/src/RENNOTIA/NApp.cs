@@ -17,6 +17,7 @@ namespace RENNOTIA
         void Update()
         {
             _timer.Update();
+            NThread.Update();
         }
     }
 }

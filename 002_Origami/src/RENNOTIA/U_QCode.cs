@@ -1,5 +1,6 @@
 using CG;
 using Origami;
+using OGUI = Origami.OGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -55,7 +55,7 @@ namespace Origami.Collections
             string content = allinfo.Substring(index + 1);
 
             InitTable(OList.CreateList<TKey>(title, new string[] { columnSub }, stringSplitOption));
-            AddRows(new OCell<TValue>(content, columnSub, rowSub, stringSplitOption));
+            AddRows(new OCell<TValue>(content, rowSub, columnSub, stringSplitOption));
         }
 
 

@@ -87,7 +87,7 @@ namespace Origami.Help
         }
 
         /// <summary>
-        /// Picks assemblies whose CodeBase path ends with dllName. Assemblies without the class are
+        /// Picks assemblies whose file path ends with dllName. Assemblies without the class are
         /// skipped, and it returns null when no assembly matches. Only the first assembly holding
         /// the class is used.
         /// </summary>
@@ -98,7 +98,7 @@ namespace Origami.Help
             string temp = string.Empty;
             foreach (Assembly asm in Assemblies)
             {
-                temp = asm.CodeBase;
+                temp = asm.Location;
                 if (temp.EndsWith(dllName))
                 {
                     Type t = asm.GetType(className);

@@ -139,7 +139,7 @@ namespace Origami.Help
                 // Starts at most as many threads as there are queued missions.
                 if (MinssionPoolCount > i)
                 {
-                    if (_allThread[i].ThreadState != ThreadState.Running)
+                    if ((_allThread[i].ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) != 0)
                     {
                         // Only a thread that has not started yet or has stopped is started. A
                         // stopped thread is swapped for a fresh one first.

@@ -172,7 +172,6 @@ namespace Origami.IO
 			}
 
 			string path = FullName;
-			path = path.Substring (0, path.LastIndexOf (Extension));
 			path = path.Substring (0, (path.LastIndexOf (Name)));
 			string newFileNamePath = path + newFileName + Extension;
 

@@ -1,0 +1,120 @@
+using System;
+using System.Threading;
+using Origami.Help;
+using Origami.OGUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// OReflex 按名字创建/运行的目标
+public class ReflexProbe
+{
+    public static int Calls;
+    public void Ping()
+    {
+        Calls++;
+    }
+    public int Add(int a, int b)
+    {
+        return a + b;
+    }
+}
+
+public class HelpTests : TestBase
+{
+    // 5: 反射, 类型, 标签, 组件帮助
+    [Fact]
+    public void ReflexTypeTagHelp()
+    {
+        ReflexProbe.Calls = 0;
+        Assert.IsType<Origami.Collections.OConfig>(OReflex.NewClass<object>("Origami.Collections.OConfig"));
+        Assert.Equal(13f, OReflex.NewClass<Origami.Collections.ORect>("Origami.Collections.ORect", 10f, 0f, 6f, 2f).xMax);
+        OReflex.RunStaticMethod("ReflexProbe, Tests", "Ping");
+        Assert.Equal(5, OReflex.RunStaticMethod<int>("ReflexProbe, Tests", "Add", 2, 3));
+        Assert.Equal(1, ReflexProbe.Calls);
+        Assert.Throws<ArgumentNullException>(() => OReflex.NewClass<object>("ReflexProbe"));
+
+        // 默认在 Assembly-CSharp 里找
+        var g = new GameObject("boss");
+        OReflex.RunStaticMethod_Adv("Origami.Help.OTag", "Set", g, "boss");
+        Assert.True(OTag.Has(g, "boss"));
+        Assert.True(OReflex.RunStaticMethod_Adv<bool>("Origami.Help.OTag", "Has", g, "boss"));
+        Assert.Null(OReflex.RunStaticMethod_Adv("ReflexProbe", "Ping"));
+        Assert.Equal(1, ReflexProbe.Calls);
+        Assert.Equal(3, OReflex.RunStaticMethod_Adv<int>("Tests.dll", "ReflexProbe", "Add", 1, 2));
+
+        Assert.Contains(typeof(UIBehaviour), OType.GetBaseTypes(typeof(OEventClick)));
+        Assert.DoesNotContain(typeof(OEventClick), OType.GetBaseTypes(typeof(OEventClick)));
+        var t = new OType(typeof(OEventClick));
+        Assert.True(t.HasBaseType(typeof(OEventClick)) && t.HasBaseType(typeof(MonoBehaviour)));
+        Assert.False(t.HasBaseType(typeof(OEventPress)) || t.HasBaseType(null));
+
+        var plain = new GameObject("plain");
+        Assert.False(OTag.Has(plain, ""));
+        OTag.Set(g, "hero");
+        Assert.Single(g.GetComponents<OTag>());
+        Assert.False(OTag.Has(g, "boss"));
+
+        OEventClick c = OHelp.AddAloneComponent<OEventClick>(plain);
+        Assert.Same(c, OHelp.AddAloneComponent<OEventClick>(plain));
+        OHelp.DestroyComponent<OEventClick>(plain);
+        Assert.True(plain.GetComponent<OEventClick>() == null);
+        OHelp.DestroyComponent<OEventClick>(plain);
+    }
+
+    // 6: 任务在工作线程跑, 回调由帧驱动在主线程跑
+    [Fact]
+    public void OThreadRunsWorkOffThreadAndCallbackOnMain()
+    {
+        int main = Thread.CurrentThread.ManagedThreadId;
+        int worker = 0, callback = 0, done = 0;
+        var gate = new ManualResetEventSlim();
+        OThread.Run(() => { gate.Wait(5000); worker = Thread.CurrentThread.ManagedThreadId; }, () => { callback = Thread.CurrentThread.ManagedThreadId; done++; });
+        Thread.Sleep(20);
+        // 工作线程还在等待时再来一个任务
+        OThread.Run(null, () => done++);
+        Frames(1);
+        Assert.Equal(0, done);
+        gate.Set();
+        for (int i = 0; i < 200 && done < 2; i++)
+        {
+            Thread.Sleep(5);
+            Frames(1);
+        }
+        Assert.Equal(2, done);
+        Assert.NotEqual(0, worker);
+        Assert.NotEqual(main, worker);
+        Assert.Equal(main, callback);
+        Assert.False(GameObject.Find("ThreadTag").GetComponent<OThread>().enabled);
+
+        // 线程已结束, 新任务换新线程
+        OThread.Run(() => { }, () => done++);
+        for (int i = 0; i < 200 && done < 3; i++)
+        {
+            Thread.Sleep(5);
+            Frames(1);
+        }
+        Assert.Equal(3, done);
+        Assert.Single(GameObject.Find("ThreadTag").GetComponents<OThread>());
+    }
+
+    // 7: OFPS 的标签显示 Update 量出的帧率
+    [Fact]
+    public void OFpsLabelShowsMeasuredRate()
+    {
+        Screen.width = 1920;
+        Screen.height = 1080;
+        OFPS.Create();
+        Screen.width = 1280;
+        Screen.height = 720;
+        Frames(1, 0.1f);
+        Assert.Equal("10 fps", GUI.labels.Find(l => l.rect.width == 1900).text);
+        Assert.Equal(30 + 20, GUI.labels[0].rect.height);
+        // 约 0.5 秒一次取样
+        Frames(2, 0.2f);
+        Assert.Equal("10 fps", GUI.labels[0].text);
+        Frames(1, 0.2f);
+        Assert.Equal(5, OFPS.FPS.fps);
+        Assert.Equal("5 fps", GUI.labels[0].text);
+    }
+}
