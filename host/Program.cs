@@ -14,6 +14,8 @@ bool stop = false;
 Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop = true; };
 
 UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIRoot"));
+// 第二个参数: 更新服务器替身的目录, 在设置里的服务器地址上开出
+using var server = args.Length > 1 ? new UpdateServer.Server(args[1], new Uri(NConfig.ServerUrl).GetLeftPart(UriPartial.Authority) + "/") : null;
 new GameObject("NApp").AddComponent<NApp>();
 
 var clock = Stopwatch.StartNew();

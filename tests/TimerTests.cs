@@ -23,16 +23,16 @@ public class TimerTests : TestBase
     {
         var timer = new NTimerS();
         var log = new List<string>();
-        Entry once = timer.Add(0, 1, t => log.Add("A"), 0.09f);
-        timer.RunDelay(0.02f, t => log.Add("B"));
-        timer.Run(0.06f, 3, t => log.Add("C"), 0.05f);
-        Entry kept = timer.RunDelay_My(0.07f, t => log.Add("D"));
-        Entry stop = timer.Add(0.04f, 0, t => log.Add("E"), -1);
-        timer.Add(0.01f, 0, t => { log.Add("F"); timer.Remove(t); }, 0);
-        Pump(timer, 100);
+        Entry once = timer.Add(0, 1, t => log.Add("A"), 0.36f);
+        timer.RunDelay(0.08f, t => log.Add("B"));
+        timer.Run(0.24f, 3, t => log.Add("C"), 0.2f);
+        Entry kept = timer.RunDelay_My(0.28f, t => log.Add("D"));
+        Entry stop = timer.Add(0.16f, 0, t => log.Add("E"), -1);
+        timer.Add(0.04f, 0, t => { log.Add("F"); timer.Remove(t); }, 0);
+        Pump(timer, 400);
         timer.Remove(stop);
-        Pump(timer, 100);
-        // F 0, B 20, E 40, C 50, D 70, E 80, A 90, C 110, C 170
+        Pump(timer, 400);
+        // F 0, B 80, E 160, C 200, D 280, E 320, A 360, C 440, C 680 (E 停在 400)
         Assert.Equal("F,B,E,C,D,E,A,C,C", string.Join(",", log));
         Assert.Empty(timer._timerGs);
 

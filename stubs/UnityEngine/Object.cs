@@ -22,7 +22,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
-        public override bool Equals(object o) { return o is Object u ? this == u : o == null && _destroyed; }
+        public override bool Equals(object o) { return ReferenceEquals(this, o) || o == null && _destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public int GetInstanceID() { return GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -136,7 +136,7 @@ namespace UnityEngine
         {
             if (c is Behaviour b) b.Kill();
             c._destroyed = true;
-            _components.RemoveAll(x => ReferenceEquals(x, c));
+            _components.Remove(c);
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -36,7 +36,10 @@ namespace RENNOTIA
             }
             NApp.I.StartCoroutine(_updateNormal.Load(onMsg, onTip, () =>
             {
-                File.Delete(mark);
+                if (File.Exists(mark))
+                {
+                    File.Delete(mark);
+                }
                 endFn();
             }));
         }

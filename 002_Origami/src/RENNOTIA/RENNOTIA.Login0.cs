@@ -11,7 +11,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using CG;
 using CG.Tool;
-using NTimerG;
 
 using ZEx;
 
