@@ -91,7 +91,6 @@ namespace UnityEngine
             Application.Raise(text, type);
         }
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
     }

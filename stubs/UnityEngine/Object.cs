@@ -24,7 +24,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object o) { return ReferenceEquals(this, o) || o == null && _destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public int GetInstanceID() { return GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
@@ -93,7 +92,6 @@ namespace UnityEngine
         {
             get { return _activeSelf && !_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool isAsset { get { return _asset; } }
 
         public void SetActive(bool value)
         {
@@ -375,10 +373,6 @@ namespace UnityEngine
             FrameDriver._coroutines.Add(c);
             c.Step();
             return c;
-        }
-        public void StopCoroutine(Coroutine c)
-        {
-            if (c != null) c.Stop();
         }
         public void StopAllCoroutines()
         {

@@ -82,15 +82,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
         public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public GameObject selectedObject;
         public bool used { get; private set; }
         public void Use() { used = true; }
     }
@@ -31,8 +30,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         public Vector2 delta;
         public Vector2 scrollDelta;
-        public int pointerId;
-        public GameObject pointerPress;
     }
 
     public interface IEventSystemHandler { }
