@@ -8,8 +8,6 @@ using Xunit;
 
 public class AdSdkTests : TestBase
 {
-    readonly List<string> _log = new List<string>();
-
     public AdSdkTests()
     {
         // CSJSDK 的静态字段跨测试保留
@@ -17,15 +15,6 @@ public class AdSdkTests : TestBase
         {
             f.SetValue(null, f.FieldType.IsValueType ? System.Activator.CreateInstance(f.FieldType) : null);
         }
-        Application.logMessageReceived += OnLog;
-    }
-
-    void OnLog(string text, string stack, LogType type) { _log.Add(text); }
-
-    public override void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        base.Dispose();
     }
 
     static bool Live(ExpressAd ad) { return NativeAdManager.Instance().Live.ContainsKey(ad.handle); }

@@ -97,19 +97,10 @@ public class DialogTests : TestBase
     [Fact]
     public void Text_MissingKeyGivesEmptyAndLogsError()
     {
-        var errors = new List<string>();
-        Application.LogCallback log = (s, t, type) => { if (type == LogType.Error) errors.Add(s); };
-        Application.logMessageReceived += log;
-        try
-        {
-            Assert.Equal("", OManager0.Text.GetByKey("no@1"));
-            Assert.Equal("", OManager0.Text.GetByKey_Format("no@2", 1));
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-        }
-        Assert.Equal(2, errors.Count);
-        Assert.Contains("no@2", errors[1]);
+        _errors.Clear();
+        Assert.Equal("", OManager0.Text.GetByKey("no@1"));
+        Assert.Equal("", OManager0.Text.GetByKey_Format("no@2", 1));
+        Assert.Equal(2, _errors.Count);
+        Assert.Contains("no@2", _errors[1]);
     }
 }

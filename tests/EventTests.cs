@@ -104,33 +104,23 @@ public class EventTests : TestBase
     [Fact]
     public void GEventReadsTheReply()
     {
-        var errors = new List<string>();
-        Application.LogCallback log = (m, s, t) => { if (t == LogType.Error) errors.Add(m); };
-        Application.logMessageReceived += log;
-        try
-        {
-            var e = Deliver(7, new CmdSender { No = 2, IsOK = true, Ext = new Dictionary<string, object> { { "gold", 10 } } });
-            Assert.Equal(7, e.ID);
-            Assert.Equal(2, e.No);
-            Assert.True(e.IsOK);
-            Assert.False(e.IsOK_0);
-            Assert.True(e.HasExt("gold"));
-            Assert.Equal(10, e.Ext("gold"));
-            Assert.False(e.HasExt("x"));
-            Assert.Null(e.Ext("x"));
-            Assert.Contains(errors, m => m.Contains("7") && m.Contains("x"));
-            Assert.Equal("参数错误", e.CodeDes);
-            // 本地事件 (无返回命令) 视为成功
-            e = Deliver(8, null);
-            Assert.True(e.IsOK && e.IsOK_0);
-            Assert.Equal("", e.CodeDes);
-            Assert.False(e.HasExt("gold"));
-            Assert.Null(e.Ext("gold"));
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-        }
+        var e = Deliver(7, new CmdSender { No = 2, IsOK = true, Ext = new Dictionary<string, object> { { "gold", 10 } } });
+        Assert.Equal(7, e.ID);
+        Assert.Equal(2, e.No);
+        Assert.True(e.IsOK);
+        Assert.False(e.IsOK_0);
+        Assert.True(e.HasExt("gold"));
+        Assert.Equal(10, e.Ext("gold"));
+        Assert.False(e.HasExt("x"));
+        Assert.Null(e.Ext("x"));
+        Assert.Contains(_errors, m => m.Contains("7") && m.Contains("x"));
+        Assert.Equal("参数错误", e.CodeDes);
+        // 本地事件 (无返回命令) 视为成功
+        e = Deliver(8, null);
+        Assert.True(e.IsOK && e.IsOK_0);
+        Assert.Equal("", e.CodeDes);
+        Assert.False(e.HasExt("gold"));
+        Assert.Null(e.Ext("gold"));
     }
     static string Msg()
     {

@@ -44,8 +44,7 @@ namespace UnityEngine
         {
             string key = type.FullName + ":" + name.ToLower();
             if (_assets.TryGetValue(key, out Object o)) return o;
-            var files = _files.Keys.Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)).ToArray();
-            string file = files.FirstOrDefault(f => f.EndsWith(".prefab") == (type == typeof(GameObject))) ?? files.FirstOrDefault();
+            string file = Resources.Pick(_files.Keys.Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)).ToArray(), type);
             return _assets[key] = file == null ? null : Resources.FromBytes(file, _files[file], type);
         }
 
