@@ -208,6 +208,14 @@ public class CollectionsTests : TestBase
         Assert.Equal(0.7f, parts[1]._p2.uv0.x, 4);
     }
 
+    // 剪断点在四边形外: 不剪
+    [Fact]
+    public void CutXOutsideQuadGivesNoPiece()
+    {
+        OUIVertexRect quad = OUIVertexRect.Create(Vert(0, 0, 0), Vert(0, 10, 0), Vert(10, 10, 1), Vert(10, 0, 1));
+        Assert.Empty(quad.CutX(15));
+    }
+
     static UIVertex Vert(float x, float y, float t)
     {
         UIVertex v = UIVertex.simpleVert;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Origami.Help;
 using Origami.OGUI;
@@ -96,6 +97,21 @@ public class HelpTests : TestBase
         }
         Assert.Equal(3, done);
         Assert.Single(GameObject.Find("ThreadTag").GetComponents<OThread>());
+    }
+
+    // 先完成的任务回调后, 后面还在跑的任务的回调照样回来
+    [Fact]
+    public void OThreadLaterMissionStillCallsBack()
+    {
+        var order = new List<string>();
+        OThread.Run(() => Thread.Sleep(50), () => order.Add("fast"));
+        OThread.Run(() => Thread.Sleep(300), () => order.Add("slow"));
+        for (int i = 0; i < 300 && order.Count < 2; i++)
+        {
+            Thread.Sleep(10);
+            Frames(1);
+        }
+        Assert.Equal(new[] { "fast", "slow" }, order);
     }
 
     // 7: OFPS 的标签显示 Update 量出的帧率

@@ -185,6 +185,21 @@ public class ResourcesTests : TestBase
         Assert.Equal(new[] { "click", "run", "gray", "tree" }, new[] { clip.name, ani.name, mat.name, tree.name });
     }
 
+    // 找不到的图片与音效: 交给调用方自己的空检查, 不抛异常
+    [Fact]
+    public void MissingPictureAndSound_ReachTheCallersNullCheck()
+    {
+        GameObject w = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/NWUpdateStart"));
+        var ico = new UI_Ico0(w.transform.Find("_icoBar"));
+        int done = 0;
+        ico.SetImg_Resources("Login/No_Such_Bg", () => done++);
+        Assert.Equal(1, done);
+        Assert.Equal(new[] { "图片不存在：Login/No_Such_Bg" }, _errors);
+
+        NAudioG.PlaySound("none");
+        Assert.False(GameObject.Find("NAudioG").GetComponent<AudioSource>().isPlaying);
+    }
+
     // 资源包只加载一次; 不存在不回调; Dispose 卸载
     [Fact]
     public void LoadAB_OnceUntilDispose()

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace CG
 {
-    //加载资源, 找不到时回调null
+    //加载资源: Stream下文本找不到时回调null, Resources下找不到时回调_dataU为null的结果
     public class NRes_LoadM
     {
         static readonly Type[] _types = { typeof(GameObject), typeof(TextAsset), typeof(Texture2D), typeof(AudioClip), typeof(AnimationClip), typeof(Material), typeof(BehaviorDesigner.Runtime.ExternalBehaviorTree) };
@@ -26,11 +26,6 @@ namespace CG
             }
 
             UnityEngine.Object o = Resources.Load(path, _types[(int)type]);
-            if (o == null)
-            {
-                onEnd(null);
-                return;
-            }
             TextAsset txt = o as TextAsset;
             onEnd(new NResData(o, txt == null ? null : txt.text));
         }

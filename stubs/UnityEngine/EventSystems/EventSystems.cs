@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.EventSystems (the Unity engine is not on this machine): the event data and handler
-// interfaces the OGUI components implement; the engine's input module is the caller (tests and host call the handlers).
+// interfaces the OGUI components implement; the engine's input module is the caller (the tests call the handlers).
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour

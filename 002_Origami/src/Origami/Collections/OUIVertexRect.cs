@@ -53,10 +53,9 @@ namespace Origami.Collections
             OUIVertexRect rest = this;
             for (int i = 0; i < xPos.Length; i++)
             {
-                // The cut is made whenever this condition holds, but the point is always measured
-                // against this rect's own _p1 to _p2 span. Cut points must be ascending, which is
-                // why CutXAutoSort sorts them first.
-                if (_p1.position.x < xPos[i] || _p2.position.x > xPos[i])
+                // The cut is made only where the point lies inside this rect's own _p1 to _p2 span.
+                // Cut points must be ascending, which is why CutXAutoSort sorts them first.
+                if (_p1.position.x < xPos[i] && _p2.position.x > xPos[i])
                 {
                     List<OUIVertexRect> parts = rest.CutXAlone(xPos[i]);
                     l.Add(parts[0]);

@@ -180,10 +180,8 @@ namespace Origami.Help
                     _allMission[i].RunOnCompleteEvent();
                     _allMission.RemoveAt(i);
                     i--;
-                    // Update switches itself off once the first list entry has been removed.
-                    // Pending missions later in the list are still finished by the rest of this
-                    // loop.
-                    if(i < 0)
+                    // Update switches itself off only once no mission is left in the list.
+                    if(_allMission.Count == 0)
                     {
                         enabled = false;
                     }
