@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Origami.Collections;
 using UnityEngine;
@@ -55,6 +56,8 @@ public class CollectionsTests : TestBase
         Assert.Equal("3,4", table.TableToCell().SubTableByIndex(2).CellToString(",", ";"));
         table.RemoveRowAt(1);
         Assert.Equal(new[] { 3, 4 }, table.GetRow(1));
+        // 多字符行分隔符
+        Assert.Equal("1", new OTable<string, string>("a,b\r\n1,2", "\r\n", ",")["a", 1]);
     }
 
     [Fact]
@@ -128,7 +131,7 @@ public class CollectionsTests : TestBase
         cfg.Save(spaced, true);
         Assert.StartsWith("lv : 4\r\nname : Bob\r\n", File.ReadAllText(spaced));
         OConfig back = OConfig.Create(spaced);
-        Assert.Equal(5000000000d, back.GetLong("big"));
+        Assert.Equal(5000000000L, back.GetLong("big"));
         Assert.False(back.GetBool("on"));
         Near(new Vector2(1.5f, 2), back.GetVector2("v", Vector2.zero));
         Assert.Equal(3, back.GetVector3Int("v3", default(Vector3Int)).z);
@@ -137,6 +140,34 @@ public class CollectionsTests : TestBase
         File.WriteAllText(spaced, "lv:8");
         Assert.Equal(8, back.ReLoad().GetInt("lv"));
         Assert.False(back.Has("name"));
+    }
+
+    // 小数逗号的地区: 配置和数据文本仍用小数点
+    [Fact]
+    public void DecimalPointUnderCommaCulture()
+    {
+        CultureInfo keep = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            string path = Path.Combine(_tmp, "c.txt");
+            OConfig cfg = OConfig.Create(path);
+            cfg.Set("v", new Vector3(1.5f, 2, -0.25f));
+            cfg.Set("col", new Color(0.5f, 0.25f, 1, 1));
+            cfg.Save();
+            Assert.Equal("v:1.5,2,-0.25\r\ncol:0.5,0.25,1,1", File.ReadAllText(path));
+            OConfig back = OConfig.Create(path);
+            Assert.True(new Vector3(1.5f, 2, -0.25f) == back.GetVector3("v", Vector3.zero));
+            Assert.Equal(0.25f, back.GetColor("col", Color.black).g);
+
+            Assert.Equal(1.5f, Origami.OString.ToKeyData("f=1.5", ";", "=").Get("f", 0f));
+            Near(new Vector2(1.5f, 2), Origami.OString.ToVector2("1.5,2", ","));
+            Assert.Equal(1.5f, COString.ToKeyData("f:1.5", "|", ":").Get("f", 0f));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = keep;
+        }
     }
 
     // 3: 路径树, 对象池, 矩形, 顶点矩形剪切

@@ -121,6 +121,11 @@ public class EventTests : TestBase
         Assert.Equal("", e.CodeDes);
         Assert.False(e.HasExt("gold"));
         Assert.Null(e.Ext("gold"));
+        // 返回命令没有扩展表: 同缺少的扩展
+        e = Deliver(9, new CmdSender { No = 0, IsOK = true });
+        Assert.False(e.HasExt("gold"));
+        Assert.Null(e.Ext("gold"));
+        Assert.Contains(_errors, m => m.Contains("9") && m.Contains("gold"));
     }
     static string Msg()
     {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using RENNOTIA;
 using UnityEngine;
 using Xunit;
@@ -48,6 +49,25 @@ public class TimerTests : TestBase
         }
         Assert.Contains(once, reused);
         Assert.False(once.isRemove || !once.autoRecycle);
+    }
+
+    // 间隔 0 的无限条目: 每次 Update 执行一次, Update 要返回
+    [Fact]
+    public void ZeroIntervalEntryRunsOncePerUpdate()
+    {
+        var timer = new NTimerS();
+        int runs = 0;
+        timer.Add(0, 0, t => runs++, 0);
+        bool done = Task.Run(() =>
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Thread.Sleep(2);
+                timer.Update();
+            }
+        }).Wait(3000);
+        Assert.True(done, "Update did not return");
+        Assert.Equal(3, runs);
     }
 
     [Fact]

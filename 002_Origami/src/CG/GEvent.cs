@@ -148,9 +148,8 @@ namespace CG
             }
 
             object o;
-            // Unlike HasExt, there is no null check on Ext, so call HasExt first when the table
-            // may be absent.
-            if (_cmd.Ext.TryGetValue(name, out o))
+            // A command without an extension table takes the same miss path as a missing key.
+            if (_cmd.Ext != null && _cmd.Ext.TryGetValue(name, out o))
             {
                 return o;
             }

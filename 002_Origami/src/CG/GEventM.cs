@@ -469,12 +469,13 @@ namespace CG
 
             lock (_lockObj)
             {
-                // Only the lookup is locked. The list is walked unlocked, so an add or remove from
-                // another thread during the walk can alter it mid-iteration.
+                // The list is copied under the lock, so an add or remove from another thread
+                // cannot alter it during the unlocked walk.
                 if (!_data_eventID.TryGetValue(eventID, out list))
                 {
                     return;
                 }
+                list = new List<GEventRun>(list);
             }
 
             GEventRun e;
@@ -507,6 +508,7 @@ namespace CG
                 {
                     return;
                 }
+                list = new List<GEventRun>(list);
             }
 
             GEventRun e;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Origami
@@ -34,7 +35,7 @@ namespace Origami
         }
         public static float ToSingle(string s)
         {
-            return Convert.ToSingle(s);
+            return Convert.ToSingle(s, CultureInfo.InvariantCulture);
         }
 
         public static List<OString> ToList(string s, string p)

@@ -151,6 +151,7 @@ namespace RENNOTIA
         public void Update()
         {
             // The list is sorted by time, so the first entry that is not due ends the pass.
+            long now = DateTime.Now.Ticks;
             for (_i = 0; _i < _timerGs.Count; _i++)
             {
                 _temp = _timerGs[_i];
@@ -161,13 +162,15 @@ namespace RENNOTIA
                     _i--;
                     RecycleItem(_temp);
                 }
-                else if (DateTime.Now.Ticks > _temp._nextTime) //时间到
+                else if (now > _temp._nextTime) //时间到
                 {
                     if (_temp._runFn != null)
                         _temp._runFn(_temp);//执行 可能执行时remove()
                     // The next time is built from the old scheduled time, not from now, so a late
                     // frame does not drift the schedule.
                     _temp._nextTime += _temp._interval;
+                    // An entry with interval 0 or less runs once a pass and waits for the next one.
+                    if (_temp._interval <= 0) _temp._nextTime = now;
                     // The callback may have cleared or shrunk the list, so the index is checked
                     // again before removing.
                     if (_timerGs.Count == 0)
@@ -199,8 +202,7 @@ namespace RENNOTIA
                         }
                     }
                     // Re-inserted at or after its sorted spot, it may be visited again in this
-                    // same pass, but its new time is in the future unless the interval is 0 or
-                    // less.
+                    // same pass, but only while its new time is still before the pass began.
                     AddTimerG(_temp); //重新几率到下个执行时间
 
                 }

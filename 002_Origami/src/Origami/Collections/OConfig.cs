@@ -1,6 +1,7 @@
 using Origami.IO;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Origami.Collections
@@ -221,7 +222,7 @@ namespace Origami.Collections
         /// </summary>
         /// <param name="key"></param>
         /// <returns></returns>
-        public double GetLong(string key, long def = 0)
+        public long GetLong(string key, long def = 0)
         {
             string val = string.Empty;
             if (dictConfig.TryGetValue(key, out val))
@@ -375,13 +376,13 @@ namespace Origami.Collections
                 // the ones below, a value with fewer parts than the type needs makes the indexing
                 // throw, and a part that is not a number makes Convert throw.
                 var vs = val.Split(',');
-                def = new Vector2(Convert.ToSingle(vs[0].Trim()), Convert.ToSingle(vs[1].Trim()));
+                def = new Vector2(Convert.ToSingle(vs[0].Trim(), CultureInfo.InvariantCulture), Convert.ToSingle(vs[1].Trim(), CultureInfo.InvariantCulture));
             }
             return def;
         }
         public void Set(string key, Vector2 value)
         {
-            Set(key, value.x+","+value.y);
+            Set(key, string.Format(CultureInfo.InvariantCulture, "{0},{1}", value.x, value.y));
         }
 
         public Vector3 GetVector3(string key, Vector3 def)
@@ -390,13 +391,13 @@ namespace Origami.Collections
             if (dictConfig.TryGetValue(key, out val))
             {
                 var vs = val.Split(',');
-                def = new Vector3(Convert.ToSingle(vs[0].Trim()), Convert.ToSingle(vs[1].Trim()), Convert.ToSingle(vs[2].Trim()));
+                def = new Vector3(Convert.ToSingle(vs[0].Trim(), CultureInfo.InvariantCulture), Convert.ToSingle(vs[1].Trim(), CultureInfo.InvariantCulture), Convert.ToSingle(vs[2].Trim(), CultureInfo.InvariantCulture));
             }
             return def;
         }
         public void Set(string key, Vector3 value)
         {
-            Set(key, value.x + "," + value.y+ "," + value .z);
+            Set(key, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", value.x, value.y, value.z));
         }
 
         public Vector2Int GetVector2Int(string key, Vector2Int def)
@@ -436,13 +437,13 @@ namespace Origami.Collections
             {
                 var vs = val.Split(',');
                 // Components are written and read in r, g, b, a order.
-                def = new Color(Convert.ToSingle(vs[0].Trim()), Convert.ToSingle(vs[1].Trim()), Convert.ToSingle(vs[2].Trim()), Convert.ToSingle(vs[3].Trim()));
+                def = new Color(Convert.ToSingle(vs[0].Trim(), CultureInfo.InvariantCulture), Convert.ToSingle(vs[1].Trim(), CultureInfo.InvariantCulture), Convert.ToSingle(vs[2].Trim(), CultureInfo.InvariantCulture), Convert.ToSingle(vs[3].Trim(), CultureInfo.InvariantCulture));
             }
             return def;
         }
         public void Set(string key, Color value)
         {
-            Set(key, value.r + "," + value.g + "," + value.b+ "," + value.a);
+            Set(key, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", value.r, value.g, value.b, value.a));
         }
 
         public Color32 GetColor32(string key, Color32 def)

@@ -66,11 +66,11 @@ namespace Origami.Collections
                     string[] str = tempResult[i].Split(new string[] { k }, stringSplitOption);
                     // An entry with no k separator gives no pair and is ignored.
                     if (str.Length < 2) continue;
-                    string key = str[0].Trim();
+                    string key = tempResult[i].Substring(0, tempResult[i].IndexOf(k)).Trim();
                     // The value is everything after the first k, not just the second piece, so the
                     // value may itself contain k. For example, "a=b=c" with k "=" gives key "a"
                     // and value "b=c".
-                    string value = tempResult[i].Substring(str[0].Length + k.Length).Trim();
+                    string value = tempResult[i].Substring(tempResult[i].IndexOf(k) + k.Length).Trim();
                     // Convert.ChangeType throws if the text cannot be parsed as the target type. A
                     // key that appears twice makes Add throw.
                     result.Add((TKey)Convert.ChangeType(key, keyType), (TValue)Convert.ChangeType(value, valueType));
@@ -83,10 +83,10 @@ namespace Origami.Collections
                     if (string.IsNullOrEmpty(tempResult[i])) continue;
                     string[] str = tempResult[i].Split(new string[] { k }, stringSplitOption);
                     if (str.Length < 2) continue;
-                    string key = str[0];
+                    string key = tempResult[i].Substring(0, tempResult[i].IndexOf(k));
                     // Same as the trimmed branch, but surrounding whitespace stays part of the key
                     // and value.
-                    string value = tempResult[i].Substring(str[0].Length + k.Length);
+                    string value = tempResult[i].Substring(tempResult[i].IndexOf(k) + k.Length);
                     result.Add((TKey)Convert.ChangeType(key, keyType), (TValue)Convert.ChangeType(value, valueType));
 
                 }

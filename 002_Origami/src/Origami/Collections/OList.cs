@@ -115,7 +115,7 @@ namespace Origami.Collections
         #region Remove
         public static void RemoveSame<T>(List<T> list)
         {
-            Dictionary<T, bool> dict = new Dictionary<T, bool>();
+            HashSet<T> dict = new HashSet<T>();
             int i = 0;
             // The index only advances when nothing was removed, because RemoveAt shifts the next
             // item into position i.
@@ -124,13 +124,13 @@ namespace Origami.Collections
                 // The first occurrence of each value is kept and later copies are removed, so the
                 // order is preserved.
                 T t = list[i];
-                if (dict.ContainsKey(t))
+                if (dict.Contains(t))
                 {
                     list.RemoveAt(i);
                 }
                 else
                 {
-                    dict.Add(t, false);
+                    dict.Add(t);
                     i++;
                 }
             }
@@ -264,10 +264,10 @@ namespace Origami.Collections
         /// <param name="condition">判断条件</param>
         public static int FindHalf<T>(List<T> list, Func<T, bool> condition)
         {
-            // Starts with the whole list as the range. For a single-element list, V1 and V2 are
-            // both 0, and 0 is returned.
+            // Starts with the whole list as the range. For a single-element or empty list, 0 is
+            // returned.
             ORow<int, int> d = new ORow<int, int>(0, list.Count - 1);
-            GetHalf(list, condition, ref d);
+            if (list.Count > 0) GetHalf(list, condition, ref d);
             return d.V1;
         }
 

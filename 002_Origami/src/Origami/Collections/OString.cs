@@ -145,7 +145,7 @@ namespace Origami.Collections
 
         public static Single ToSingle(string s)
         {
-            return Convert.ToSingle(s);
+            return Convert.ToSingle(s, CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -43,16 +43,15 @@ namespace Origami.Collections
 
         void CreatTableByString(string allinfo, string rowSub, string columnSub, StringSplitOptions stringSplitOption)
         {
-            // The header is everything before the first rowSub. Content starts one char after it,
-            // which assumes rowSub is a single character. With no rowSub the table stays with no
-            // columns.
+            // The header is everything before the first rowSub and content starts right after it.
+            // With no rowSub the table stays with no columns.
             int index = allinfo.IndexOf(rowSub);
             if (index < 0)
             {
                 return;
             }
             string title = allinfo.Substring(0, index);
-            string content = allinfo.Substring(index + 1);
+            string content = allinfo.Substring(index + rowSub.Length);
 
             InitTable(OList.CreateList<TKey>(title, new string[] { columnSub }, stringSplitOption));
             AddRows(new OCell<TValue>(content, rowSub, columnSub, stringSplitOption));
