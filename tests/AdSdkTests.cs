@@ -29,7 +29,8 @@ public class AdSdkTests : TestBase
         int ends = 0;
         CSJSDK.LoadExpressRewardAd("r1", "r1", 720, 1280, "金币", 5, "u", 0, "x", () => { ends++; _log.Add("end"); });
         Assert.Equal(1, ends);
-        Assert.NotNull(CSJSDK.rewardAd);
+        // 加载时显示一次, 缓存完成后不再显示
+        Assert.Equal(1, _log.Count(l => l == "rewardVideoAd show"));
         // 回调在加载时, 先于显示
         Assert.True(_log.IndexOf("end") < _log.IndexOf("rewardVideoAd show"));
         Assert.Contains("verify:True amount:5 name:金币", _log);
@@ -39,7 +40,7 @@ public class AdSdkTests : TestBase
         ExpressAd banner = CSJSDK.mExpressBannerAd;
         _log.Clear();
         CSJSDK.LoadRewardAd("r2", "r2", 720, 1280, "钻石", 2, "u", 1);
-        Assert.NotNull(CSJSDK.rewardAd);
+        Assert.Equal(1, _log.Count(l => l == "rewardVideoAd show"));
         Assert.Contains("verify:True amount:2 name:钻石", _log);
         Assert.False(Live(banner));
         Assert.Null(CSJSDK.mExpressBannerAd);
@@ -120,6 +121,24 @@ public class AdSdkTests : TestBase
     }
 
     [Fact]
+    public void ExpressLoadKeepsItsSlotWhenInterstitialStartsMeanwhile()
+    {
+        // 横幅请求发出前 (设备上结果异步才到) 开始插屏加载, 它把 type 设为 2
+        Application.LogCallback startInter = null;
+        startInter = (text, stack, t) =>
+        {
+            if (text != "ExpressAdListener") return;
+            Application.logMessageReceived -= startInter;
+            CSJSDK.LoadExpressInterstitialAd("i", "i", 720, 1280, 720, 400, 1, 0);
+        };
+        Application.logMessageReceived += startInter;
+        CSJSDK.LoadExpressBannerAd("b", "b", 720, 1280, 720, 120, 1, 0);
+        Application.logMessageReceived -= startInter;
+        Assert.True(CSJSDK.HasBannerAd && CSJSDK.HasInterstitialAd);
+        Assert.NotSame(CSJSDK.mExpressBannerAd, CSJSDK.mExpressInterstitialAd);
+    }
+
+    [Fact]
     public void ExpressErrorOrEmptyLoadEndsAsCommented()
     {
         int ends = 0;
@@ -148,22 +167,24 @@ public class AdSdkTests : TestBase
     }
 
     [Fact]
-    public void NativeLoadsFillBothAndShowThroughBridge()
+    public void NativeLoadsFillOwnSlotAndShowThroughBridge()
     {
         CSJSDK.LoadNativeNannerAd("nb", "nb", 600, 300, 2);
-        Assert.True(CSJSDK.HasBannerAd && CSJSDK.HasInterstitialAd);
+        Assert.True(CSJSDK.HasBannerAd && !CSJSDK.HasInterstitialAd);
         CSJSDK.ShowNativeNannerAd();
+        CSJSDK.ShowNativeIntersititialAd();
+        Assert.Equal("请先加载广告", _log.Last());
+
+        // 插屏加载只填插屏
+        CSJSDK.LoadNativeIntersititialAd("ni", "ni", 600, 300, 1);
+        Assert.True(CSJSDK.HasInterstitialAd && !CSJSDK.HasBannerAd);
         CSJSDK.ShowNativeIntersititialAd();
         var shows = AndroidJavaObject.Calls.Where(c => c.Method.StartsWith("show")).ToList();
         Assert.Equal(new[] { "showNativeBannerAd", "showNativeIntersititialAd" }, shows.Select(c => c.Method));
         Assert.Same(com.unity3d.player.UnityPlayer.currentActivity, shows[0].Args[0]);
         Assert.Same(com.unity3d.player.UnityPlayer.currentActivity, shows[1].Args[0]);
         Assert.IsType<NativeAd>(shows[0].Args[1]);
-        Assert.Same(shows[0].Args[1], shows[1].Args[1]);
-
-        // 插屏加载同样两个字段都填
-        CSJSDK.LoadNativeIntersititialAd("ni", "ni", 600, 300, 1);
-        Assert.True(CSJSDK.HasBannerAd && CSJSDK.HasInterstitialAd);
+        Assert.NotSame(shows[0].Args[1], shows[1].Args[1]);
     }
 
     [Fact]

@@ -73,7 +73,7 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
     }
 
     [Fact]
-    public void Btn_ClickRunsOnClickThenSound_PressScales_HasTweenOffStops()
+    public void Btn_ClickRunsOnClickThenSound_PressScales_HasTweenOffStops_RewrapScales()
     {
         var b = new UI_Btn0(_root.Find("btn"));
         var seen = new List<PointerEventData>();
@@ -102,6 +102,12 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         b.RunOnClick();
         Assert.Equal(2, seen.Count);
         Assert.Null(seen[1]);
+
+        // 物体上已有缩放动画 (第一次包装加的): 再包装, 按下仍缩小
+        var b2 = new UI_Btn0(_root.Find("btn"));
+        b2._press.OnPointerDown(pe);
+        Frames(10);
+        Assert.Equal(0.93f, b2.LocalScale.x, 3);
     }
 
     [Fact]
@@ -159,8 +165,7 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         return b;
     }
 
-    [Fact]
-    public void Ico_PicturesFromResourcesUrlAndAtlas_GrayAlphaSize()
+    void IcoFiles()
     {
         string res = Path.Combine(_tmp, "Assets", "Resources");
         Directory.CreateDirectory(Path.Combine(res, "Img"));
@@ -170,7 +175,21 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         File.WriteAllBytes(Path.Combine(res, "Atlas", "s1.png"), Png(1, 1));
         File.WriteAllBytes(Path.Combine(res, "Atlas", "s2.png"), Png(1, 1));
         Application.dataPath = Path.Combine(_tmp, "Assets");
+    }
 
+    static void Until(System.Func<bool> ok)
+    {
+        for (int i = 0; i < 500 && !ok(); i++)
+        {
+            Thread.Sleep(10);
+            Frames(1);
+        }
+    }
+
+    [Fact]
+    public void Ico_PicturesFromResourcesUrlAndAtlas_GrayAlphaSize()
+    {
+        IcoFiles();
         var ico = new UI_Ico0(_root.Find("ico"));
         int done = 0;
         ico.SetImg_Stream("Img/pic.png", () => done++);
@@ -198,11 +217,7 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         string url = "http://localhost:" + port + "/p.png";
         ico.SetImg_Url(url, () => done++);
         ico2.SetImg_Url(url, () => done++);
-        for (int i = 0; i < 500 && done < 3; i++)
-        {
-            Thread.Sleep(10);
-            Frames(1);
-        }
+        Until(() => done == 3);
         http.Stop();
         Assert.Equal(3, done);
         Assert.Equal(1, requests);
@@ -223,6 +238,56 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         var v = ico._img.renderedStream;
         Assert.Equal(new Vector2(40, 20), (Vector2)(v[2].position - v[0].position));
         Assert.Equal(128, v[0].color.a);
+    }
+
+    [Fact]
+    public void Ico_UrlErrorNotKept_PathAfterAtlasReloads_LateUrlYieldsToNewerImage()
+    {
+        IcoFiles();
+        new GameObject("app").AddComponent<SUI>();
+        var ico = new UI_Ico0(_root.Find("ico"));
+        int done = 0;
+        // 文件还不在: 没有图, 也不记在缓存里, 之后再要就能取到
+        string file = Path.Combine(_tmp, "u.png");
+        string url = new System.Uri(file).AbsoluteUri;
+        ico.SetImg_Url(url, () => done++);
+        Until(() => done == 1);
+        Assert.Equal(1, done);
+        Assert.Null(ico._img.sprite);
+        File.WriteAllBytes(file, Png(7, 8));
+        ico.SetImg_Url(url, () => done++);
+        Until(() => done == 2);
+        Assert.Equal(7, ico._img.sprite.texture.width);
+
+        // 路径图, 换图集图, 再要同一路径图
+        ico.SetImg_Stream("Img/pic.png");
+        ico.SetSprite("at", "s2");
+        ico.SetImg_Stream("Img/pic.png");
+        Assert.Equal(4, ico._img.sprite.texture.width);
+
+        // 网址图未到时换成本地图: 迟到的网址图不覆盖它
+        var tcp = new TcpListener(IPAddress.Loopback, 0);
+        tcp.Start();
+        int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
+        tcp.Stop();
+        var http = new HttpListener();
+        http.Prefixes.Add("http://localhost:" + port + "/");
+        http.Start();
+        var gate = new ManualResetEventSlim();
+        Task.Run(() =>
+        {
+            var ctx = http.GetContext();
+            gate.Wait();
+            ctx.Response.OutputStream.Write(Png(5, 6));
+            ctx.Response.Close();
+        });
+        ico.SetImg_Url("http://localhost:" + port + "/late.png", () => done++);
+        ico.SetImg_Stream("Img/pic.png");
+        gate.Set();
+        Until(() => done == 3);
+        http.Stop();
+        Assert.Equal(3, done);
+        Assert.Equal(4, ico._img.sprite.texture.width);
     }
 
     [Fact]

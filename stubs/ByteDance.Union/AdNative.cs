@@ -1,5 +1,6 @@
 // Stand-in for the ByteDance.Union ad SDK's entry, slot and loader (the ad service is not on this machine).
-// A load answers its listener at once: ads for a slot with a code id, OnError for one without.
+// A load answers its listener at once: ads for a slot with a code id (a reward video then reports it is cached),
+// OnError for one without.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,7 +47,9 @@ namespace ByteDance.Union
     {
         public void LoadRewardVideoAd(AdSlot slot, IRewardVideoAdListener listener)
         {
-            if (!NoCodeId(slot, listener.OnError)) listener.OnRewardVideoAdLoad(new RewardVideoAd(slot));
+            if (NoCodeId(slot, listener.OnError)) return;
+            listener.OnRewardVideoAdLoad(new RewardVideoAd(slot));
+            listener.OnRewardVideoCached();
         }
 
         public void LoadFullScreenVideoAd(AdSlot slot, IFullScreenVideoAdListener listener)

@@ -8,6 +8,7 @@ namespace ByteDance.Union
     {
         void OnError(int code, string message);
         void OnRewardVideoAdLoad(RewardVideoAd ad);
+        void OnRewardVideoCached();
     }
 
     public interface IFullScreenVideoAdListener

@@ -104,7 +104,9 @@ namespace RENNOTIA
                 UnityEngine.Debug.LogError("请先加载广告");
                 return;
             }
+            // 单次使用: 显示后清空, 缓存完成的回调不会再显示一次
             rewardAd.ShowRewardVideoAd();
+            rewardAd = null;
         }
 
         /// <summary>
@@ -427,12 +429,13 @@ namespace RENNOTIA
         }
 
         /// <summary>
-        /// One listener type serves feed, banner and interstitial. The kind is taken from the
-        /// static type field at callback time, not stored per request.
+        /// One listener type serves feed, banner and interstitial. The kind is the static type
+        /// field as set for this request, kept when the listener is made.
         /// </summary>
         private sealed class ExpressAdListener : IExpressAdListener
         {
             public Action MyAction;
+            public int MyType = type;
             public ExpressAdListener(Action onEnd = null)
             {
                 Debug.LogError("ExpressAdListener");
@@ -452,11 +455,11 @@ namespace RENNOTIA
             /// </summary>
             public void OnExpressAdLoad(List<ExpressAd> ads)
             {
-                 Debug.LogError("OnExpressAdLoad   type=" + type);
+                 Debug.LogError("OnExpressAdLoad   type=" + MyType);
                 IEnumerator<ExpressAd> enumerator = ads.GetEnumerator();
                 if (enumerator.MoveNext())
                 {
-                    switch (type)
+                    switch (MyType)
                     {
                         case 0:
                             mExpressFeedad = enumerator.Current;
@@ -509,6 +512,9 @@ namespace RENNOTIA
 
         private sealed class ExpressAdDislikeCallback : IDislikeInteractionListener
         {
+            // 显示时的类型
+            public int MyType = type;
+
             public void OnCancel()
             {
                 Debug.LogError("express dislike OnCancel");
@@ -520,7 +526,7 @@ namespace RENNOTIA
             /// </summary>
             public void OnSelected(int index, string reason)
             {
-                switch (type)
+                switch (MyType)
                 {
                     case 0:
                         if (mExpressFeedad != null)
@@ -570,22 +576,22 @@ namespace RENNOTIA
 
         private sealed class NativeAdListener : INativeAdListener
         {
+            public AdSlotType MyType;
             public void OnError(int code, string message)
             {
                 Debug.LogError("OnNativeAdError: " + message);
             }
             /// <summary>
-            /// Both fields take element 0 of the same list, whichever native load made the request.
-            /// After either load, both HasBannerAd and HasInterstitialAd read true. An empty list
-            /// sets neither, and no caller callback exists on this path.
+            /// Element 0 of the list goes to the field of the slot type that made the request. An
+            /// empty list sets neither, and no caller callback exists on this path.
             /// </summary>
             public void OnNativeAdLoad(AndroidJavaObject list, NativeAd ad)
             {
                 int size = list.Call<int>("size");
                 if (size > 0)
                 {
-                    mBannerAd = list.Call<AndroidJavaObject>("get", 0);
-                    mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
+                    if (MyType == AdSlotType.Banner) mBannerAd = list.Call<AndroidJavaObject>("get", 0);
+                    else mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
                 }
 
                 Debug.Log("OnNativeAdLoad");
@@ -611,7 +617,7 @@ namespace RENNOTIA
             .SetNativeAdType(AdSlotType.Banner)
             .SetAdCount(AdCount)
             .Build();
-            AdNative.LoadNativeAd(adSlot, new NativeAdListener());
+            AdNative.LoadNativeAd(adSlot, new NativeAdListener { MyType = AdSlotType.Banner });
         }
 
         public static void ShowNativeNannerAd()
@@ -642,7 +648,7 @@ namespace RENNOTIA
             .SetNativeAdType(AdSlotType.InteractionAd)
             .SetAdCount(AdCount)
             .Build();
-            AdNative.LoadNativeAd(adSlot, new NativeAdListener());
+            AdNative.LoadNativeAd(adSlot, new NativeAdListener { MyType = AdSlotType.InteractionAd });
         }
 
         public static void ShowNativeIntersititialAd()
@@ -695,7 +701,9 @@ namespace RENNOTIA
                 UnityEngine.Debug.LogError("请先加载广告");
                 return;
             }
+            // 单次使用: 显示后清空, 缓存完成的回调不会再显示一次
             rewardAd.ShowRewardVideoAd();
+            rewardAd = null;
         }
 
         public static void LoadFullScreenVideoAd(string SlotID_Android, string SlotID_IOS,
@@ -868,8 +876,7 @@ namespace RENNOTIA
         }
 
         /// <summary>
-        /// True while either banner form is held. A native interstitial load also sets mBannerAd,
-        /// which makes this true.
+        /// True while either banner form is held.
         /// </summary>
         public static bool HasBannerAd
         {

@@ -216,6 +216,7 @@ namespace RENNOTIA
             if (string.IsNullOrEmpty(wr.error) != true)
             {
                 Debug.LogError(wr.error + "  =  " + url);
+                wr.Dispose();
                 string str = OManager0.Text.GetByKey("cg@24");
                 OManager0.Confirm.Tip(str, () =>
                 {
@@ -241,6 +242,7 @@ namespace RENNOTIA
                 Debug.Log(str);
                 NUpdate.Init(str);
             }
+            wr.Dispose();
 
             endFn();
         }
@@ -253,6 +255,7 @@ namespace RENNOTIA
             if (string.IsNullOrEmpty(wr.error) != true)
             {
                 Debug.LogError(wr.error + "  =  " + url);
+                wr.Dispose();
                 string str = OManager0.Text.GetByKey("cg@24");
                 OManager0.Confirm.Tip(str, () =>
                 {
@@ -270,6 +273,7 @@ namespace RENNOTIA
             {
                 StartCoroutine(this.GetUpdateInfo(url, endFn));
             }
+            wr.Dispose();
         }
     }
     //================================================================================

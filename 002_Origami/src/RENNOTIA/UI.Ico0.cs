@@ -119,6 +119,11 @@ namespace RENNOTIA
             if (path == string.Empty)
             {
                 Debug.LogError("Ico不存在：" + name);
+                _imgPath = null;
+                if (onEnd != null)
+                {
+                    onEnd();
+                }
                 return;
             }
 
@@ -208,7 +213,10 @@ namespace RENNOTIA
             
             SUI.I.StartCoroutine(LoadImage(url, () =>
             {
-                Sprite = _dictTemp[_imgUrl];
+                if (_imgPath == url)
+                {
+                    Sprite = _dictTemp[_imgUrl];
+                }
                 if (onEnd != null)
                 {
                     onEnd();
@@ -232,9 +240,12 @@ namespace RENNOTIA
                         yield return new WaitForEndOfFrame();
                     }
 
-                    sp = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                    if (string.IsNullOrEmpty(www.error))
+                    {
+                        sp = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
 
-                    _dictTemp.Add(url, sp);
+                        _dictTemp.Add(url, sp);
+                    }
 
                     _dictTempOnEnd[url].Run();
                     _dictTempOnEnd.Remove(url);
@@ -312,6 +323,8 @@ namespace RENNOTIA
         }
         public void SetSprite(string atlas, string spriteName)
         {
+            //图集图片, 不再对应路径
+            _imgPath = null;
             if (_img.Atlas != null)
             {
                 if (_img.Atlas.name == atlas)

@@ -509,6 +509,11 @@ namespace RENNOTIA
             _press.Clear();
             _btn.OnClickEvent.Add(RunOnClick);
             _press.OnPressEvent.Add(RunOnPress);
+            // A scale tween already on the object is used for the press animation.
+            if (_ani != null)
+            {
+                _press.OnPressEvent.Add(OnBtnPress);
+            }
             // Every button gets the press scale tween by default; set HasTween to false to turn it
             // off.
             HasTween = true;
