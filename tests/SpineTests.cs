@@ -79,6 +79,11 @@ public class SpineTests : TestBase
         Assert.Null(skel.state.Tracks[0]);
         Frames(30, 0.02f);
         Assert.Equal(1, completes);
+        // 结束回调只跑一次, 循环动画也是
+        skel.RePlay("idle", true, s => ends++);
+        Frames(60, 0.02f);
+        Assert.Equal(3, completes);
+        Assert.Equal(2, ends);
 
         var m = new Material();
         skel.UIMaterial = m;

@@ -192,6 +192,24 @@ public class TweenTests : TestBase
     }
 
     [Fact]
+    public void IgnoreTimeScaleRunsOnRealFrameTime()
+    {
+        Time.timeScale = 0;
+        var (tween, read) = Make("TweenCustom");
+        tween._ignoreTimeScale = true;
+        tween.Play(true);
+        var ctl = new GameObject("ctl").AddComponent<TweenControl>();
+        ctl._ignoreTimeScale = true;
+        int acts = 0;
+        ctl.AddAction(0.5f, () => acts++);
+        ctl.Play();
+
+        Frames(2, 0.25f);
+        Assert.Equal(0.5, read(), 2);
+        Assert.Equal(1, acts);
+    }
+
+    [Fact]
     public void AnimationPosTargetMovesBetweenTheTargetsOfThePickedEntry()
     {
         Transform from = new GameObject("from").transform;

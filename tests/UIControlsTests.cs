@@ -322,6 +322,29 @@ public class UIControlsTests : TestBase
         Assert.Equal(2, System.Array.FindAll(c.GetComponentsInChildren<Transform>(true), t => t.name == "Tag").Length);
     }
 
+    [Fact]
+    public void ListC_Tag_ReInitAndReselectKeepOneMarkerEach()
+    {
+        var c = MakeListC("OListSelectTypeC.o_SelectType=Tag OListSelectTypeC.o_PutTagObject=Tag",
+            "Tag: RectTransform\nB0: RectTransform OEventClick\nB1: RectTransform OEventClick\nB2: RectTransform OEventClick");
+        int Shown() { return System.Array.FindAll(c.GetComponentsInChildren<Transform>(), t => t.name == "Tag").Length; }
+        Click(c.transform, "B0");
+        Click(c.transform, "B0");
+        // 再次初始化: 点击仍只切换一次, 已收回的标记不重复入池
+        c.Init();
+        Click(c.transform, "B1");
+        Assert.Equal(new[] { c.ListBtn[1] }, c.SelectBtn);
+        Click(c.transform, "B2");
+        Assert.Equal(2, Shown());
+
+        // B2 下同时有收回的和显示中的标记, 取消时收回显示中的
+        Click(c.transform, "B1");
+        Click(c.transform, "B2");
+        Click(c.transform, "B2");
+        Click(c.transform, "B2");
+        Assert.Equal(0, Shown());
+    }
+
     // 三个 50x50 子物体 (中间夹一个隐藏的), 每行两个, 居中: 第一个在 -(行进+换行)*25
     [Theory]
     [InlineData(OSort.Forward.UpLeft, 0, 1, -1, 0)]

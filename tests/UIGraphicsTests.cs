@@ -132,6 +132,9 @@ public class UIGraphicsTests : TestBase
         Assert.True(img.IsRaycastLocationValid(centre + new Vector2(110, 10), cam));
         Assert.False(img.IsRaycastLocationValid(centre + new Vector2(130, 30), cam));
         Assert.False(img.IsRaycastLocationValid(centre + new Vector2(90, 10), cam));
+        // 覆盖式画布没有事件相机: 屏幕点即世界点
+        Assert.True(img.IsRaycastLocationValid(new Vector2(110, 10), null));
+        Assert.False(img.IsRaycastLocationValid(new Vector2(130, 30), null));
         img.IsUsePolygonCollider2D = false;
         Assert.True(img.IsRaycastLocationValid(centre + new Vector2(130, 30), cam));
     }
@@ -150,6 +153,7 @@ public class UIGraphicsTests : TestBase
         raw.IsUseMeshAlpha = true;
         raw.MeshAlpha = 0.5f;
         Assert.All(raw.renderedStream, v => Assert.Equal(127, v.color.a));
+        Assert.Equal(0.5f, raw.MeshAlpha);
     }
 
     [Fact]
@@ -268,6 +272,7 @@ public class UIGraphicsTests : TestBase
         Assert.Equal(24, txt.renderedStream.Count);
         // 表里没有的键: 标签保持原样
         txt.SetKey("t@9");
+        Assert.Equal("第12关", txt.text);
         Assert.Equal(24, txt.renderedStream.Count);
     }
 

@@ -18,8 +18,10 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.frameCount++;
-            Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            Time.unscaledDeltaTime = deltaTime;
+            Time.unscaledTime += deltaTime;
+            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.time += Time.deltaTime;
             Time.fixedTime = Time.time;
             foreach (Behaviour b in _behaviours.ToArray())
             {
@@ -65,7 +67,8 @@ namespace UnityEngine
             GameObject._live.Clear();
             _behaviours.Clear();
             _coroutines.Clear();
-            Time.time = Time.fixedTime = Time.deltaTime = 0;
+            Time.time = Time.fixedTime = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
+            Time.timeScale = 1;
             Time.frameCount = 0;
             Resetting?.Invoke();
         }
@@ -77,6 +80,9 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
+        public static float timeScale = 1;
+        public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 

@@ -114,7 +114,7 @@ namespace Origami
         {
             get
             {
-                return color.a;
+                return _alpha;
             }
 
             // The value is not clamped here. It is later scaled by 255 and cast to a byte, so keep
@@ -536,8 +536,9 @@ namespace Origami
             if (IsUsePolygonCollider2D)
             {
                 // The collider lives in world space, so the screen point is converted with the
-                // event camera first. The sprite's pixels play no part in this test.
-                return o_PolygonCollider2D.OverlapPoint(eventCamera.ScreenToWorldPoint(screenPoint));
+                // event camera first; without one (overlay canvas) the screen point is the world
+                // point. The sprite's pixels play no part in this test.
+                return o_PolygonCollider2D.OverlapPoint(eventCamera != null ? (Vector2)eventCamera.ScreenToWorldPoint(screenPoint) : screenPoint);
             }
             // Without an enabled collider, Image's own test applies, including its alpha
             // threshold.

@@ -16,6 +16,7 @@ namespace Origami
 
         protected override void Awake()
         {
+            base.Awake();
             onEndEdit.AddListener(f_OnEndEdit);
             onValueChanged.AddListener(f_OnValueChanged);
         }

@@ -131,12 +131,13 @@ namespace Origami
         public void Init()
         {
             o_SelectBtn.Clear();
-            // Init only resets the selection list and marks. It never unhooks earlier click
-            // handlers, so each repeated call adds ListSelect to every button again.
+            // Init resets the selection list and marks. The click handler is unhooked first, so a
+            // repeated call leaves ListSelect on each button once.
             for (int i = 0; i < ListBtn.Count; i++)
             {
                 if (ListBtn[i] != null)
                 {
+                    ListBtn[i].OnClickEvent.Remove(ListSelect);
                     ListBtn[i].OnClickEvent.Add(ListSelect);
                 }
                 // Every slot is driven to the unselected look through OnChange, so Color, Active
@@ -329,13 +330,15 @@ namespace Origami
                     }
                     else
                     {
-                        //名称等于母體名称
-                        Transform findObj = putTagObject.Find(o_PutTagObject.name);
-                        if (findObj != null)
+                        //名称等于母體名称, 只收回显示中的标记 (隐藏的已在池中)
+                        foreach (Transform findObj in putTagObject)
                         {
-
-                            _quePutTagObject.Enqueue(findObj.gameObject);
-                            findObj.gameObject.SetActive(false);
+                            if (findObj.name == o_PutTagObject.name && findObj.gameObject.activeSelf)
+                            {
+                                _quePutTagObject.Enqueue(findObj.gameObject);
+                                findObj.gameObject.SetActive(false);
+                                break;
+                            }
                         }
 
                     }
@@ -370,6 +373,11 @@ namespace Origami
             }
             if (isSelect == true)
             {
+                //已选中的不再加入
+                if (o_SelectBtn.Contains(ListBtn[index]))
+                {
+                    return;
+                }
                 // With MaxNum 3 and 2 selected, the new item is simply added.
                 if (o_MaxNum > o_SelectBtn.Count)
                 {

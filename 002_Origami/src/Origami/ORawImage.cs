@@ -34,7 +34,7 @@ namespace Origami
         {
             get
             {
-                return color.a;
+                return _alpha;
             }
 
             set

@@ -27,11 +27,12 @@ namespace Origami
         {
             OnComplete.Run(this);
             // OnComplete listeners persist, while _onPlayEnd is the one-shot callback from the
-            // last RePlay. It is not cleared after it fires, so it runs on every later completion
-            // too.
+            // last RePlay. It is cleared before it runs, so it fires once and may start a new RePlay.
             if (_onPlayEnd != null)
             {
-                _onPlayEnd(this);
+                Action<OSkeletonGraphic> onEnd = _onPlayEnd;
+                _onPlayEnd = null;
+                onEnd(this);
             }
         }
 

@@ -217,9 +217,10 @@ namespace Origami {
             if (IsSys) { base.UpdateGeometry(); return; }
 
             // On a table hit the entry overwrites m_Text, then UpdateArgs formats it with any
-            // stored arguments.
-            if (DictStringData.TryGetValue(_value, out m_Text)) {
-                UpdateArgs(); base.UpdateGeometry();
+            // stored arguments. A miss leaves the text as it was.
+            string s;
+            if (DictStringData.TryGetValue(_value, out s)) {
+                m_Text = s; UpdateArgs(); base.UpdateGeometry();
             }
         }
         private void UpdateArgs() {

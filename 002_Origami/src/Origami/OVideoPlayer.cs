@@ -27,8 +27,9 @@ namespace Origami
 
                 o_VideoSize = value;
 
-                // A new texture is made on each set and also assigned to this image so the display
-                // follows it.
+                // A new texture is made on each set, replacing and destroying the old one, and also
+                // assigned to this image so the display follows it.
+                Destroy(o_VideoPlayer.targetTexture);
                 o_VideoPlayer.targetTexture = new RenderTexture(o_VideoSize.x, o_VideoSize.y, 0);
                 texture = o_VideoPlayer.targetTexture;
             }

@@ -108,9 +108,9 @@ namespace Origami {
         public virtual void UpdateState() {
         }
         public bool UpdateTween() {
-            // With _ignoreTimeScale the fixed timestep is added each frame in place of scaled
+            // With _ignoreTimeScale the unscaled frame time is added in place of scaled
             // deltaTime.
-            _process += _forward * (_ignoreTimeScale ? Time.fixedDeltaTime : Time.deltaTime);
+            _process += _forward * (_ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
             RunOnPerTime();
             // Overshooting either end ends the step; EndTween clamps and applies the end state.
             if (_process < 0f || _process > _duration) {

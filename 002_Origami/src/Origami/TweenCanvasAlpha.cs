@@ -11,6 +11,7 @@ namespace Origami
     {
         [SerializeField]
         protected CanvasGroup _cg;
+        private bool _isAddCG; //CanvasGroup 是否由此处添加
         public float _from;
         public float _to = 1.0f;
 
@@ -47,6 +48,7 @@ namespace Origami
             if (_cg == null)
             {
                 _cg = gameObject.AddComponent<CanvasGroup>();
+                _isAddCG = true;
             }
             // Raycasts are turned off so a fading group does not capture clicks.
             _cg.blocksRaycasts = false;
@@ -54,10 +56,10 @@ namespace Origami
         }
         void OnDestroy()
         {
-            if (_cg != null)
+            if (_cg != null && _isAddCG)
             {
-                // The CanvasGroup is destroyed with the tween, even when it was found on the
-                // object rather than added.
+                // Only a CanvasGroup added here is destroyed with the tween; one found on the
+                // object or assigned in the inspector stays.
                 DestroyImmediate(_cg);
             }
         }

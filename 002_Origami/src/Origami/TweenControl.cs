@@ -160,11 +160,11 @@ namespace Origami
         {
             for (int i = 0; i < _listTweens.Count; i++)
             {
-                _listTweens[i].Play(Time.fixedTime - startTime);
+                _listTweens[i].Play(Time.unscaledTime - startTime);
             }
             for (int i = 0; i < _listAction.Count; i++)
             {
-                _listAction[i].Play(Time.fixedTime - startTime);
+                _listAction[i].Play(Time.unscaledTime - startTime);
             }
         }
         /// <summary>
@@ -175,7 +175,7 @@ namespace Origami
         {
             if (_ignoreTimeScale)
             {
-                startTime = Time.fixedTime;
+                startTime = Time.unscaledTime;
                 _acRun = FixedUpdateTween;
             }
             else
