@@ -29,6 +29,7 @@ public class FileTests : TestBase
         OFile.Create(P("in/pic.png"), Png);
         var pic = new OFile(P("in/pic.png"));
         Assert.Equal("pic", pic.NameNoExtension);
+        Assert.Equal("README", new OFile(P("in/README")).NameNoExtension);
         OFile copy = pic.CopyTo(P("out/deep/pic.png"));
         Assert.Equal(Png, copy.GetFileBytes());
         UnityEngine.Texture2D tex = copy.GetTexture2D();
@@ -90,6 +91,13 @@ public class FileTests : TestBase
         Assert.Equal(new[] { "a.txt" }, Names(ODirectory.GetAllFiles(P("dst2")), f => f.Name));
         Assert.True(Directory.Exists(P("dst2/s1")));
 
+        // 源路径未规范化也对得上; 目标夹不存在就先建
+        OFile.Create(P("flat/f.txt"), new byte[] { 4 });
+        ODirectory.CopyTo(P("src/../flat"), P("dst"));
+        Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(P("dst/f.txt")));
+        ODirectory.CopyTo(P("flat"), P("new/flat"), f => true);
+        Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(P("new/flat/f.txt")));
+
         Assert.True(new ODirectory(P("dst2")).ReName("dst3"));
         Assert.True(Directory.Exists(P("dst3/s1")) && !Directory.Exists(P("dst2")));
         Assert.False(new ODirectory(P("dst3")).ReName("dst"));
@@ -105,6 +113,11 @@ public class FileTests : TestBase
         OTextFile.WriteAppend(path, "\nthree");
         Assert.Equal(new[] { "一", "二", "three" }, OTextFile.Read(path));
         Assert.Equal(Encoding.UTF8, OTextFile.GetEncodingType(path));
+        // 别处以只读共享打开着也读得出
+        using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+        {
+            Assert.Equal("一\n二\nthree", OTextFile.ReadToEnd(path));
+        }
         Assert.Empty(OTextFile.Read(P("t/none.txt")));
         Assert.Equal("", OTextFile.ReadToEnd(P("t/none.txt")));
 
@@ -114,6 +127,11 @@ public class FileTests : TestBase
         File.WriteAllText(P("t/be.txt"), "Abc", Encoding.BigEndianUnicode);
         Assert.Equal(Encoding.BigEndianUnicode, OTextFile.GetEncodingType(P("t/be.txt")));
         Assert.Equal("Abc", OTextFile.ReadToEnd(P("t/be.txt")));
+        // 首字不是 A 的 UTF-16 也认得出
+        File.WriteAllText(P("t/le2.txt"), "中文", Encoding.Unicode);
+        Assert.Equal(Encoding.Unicode, OTextFile.GetEncodingType(P("t/le2.txt")));
+        File.WriteAllText(P("t/be2.txt"), "中文", Encoding.BigEndianUnicode);
+        Assert.Equal(Encoding.BigEndianUnicode, OTextFile.GetEncodingType(P("t/be2.txt")));
 
         OTextFile.WriteAutoEncoding(P("t/le.txt"), "Zz");
         Assert.Equal("Zz", File.ReadAllText(P("t/le.txt"), Encoding.Unicode));

@@ -21,6 +21,19 @@ public class ReflexProbe
     }
 }
 
+// 静态类: 没有实例可建
+public static class ReflexStatic
+{
+    public static void Ping()
+    {
+        ReflexProbe.Calls++;
+    }
+    public static int Twice(int a)
+    {
+        return a * 2;
+    }
+}
+
 public class HelpTests : TestBase
 {
     // 5: 反射, 类型, 标签, 组件帮助
@@ -43,6 +56,11 @@ public class HelpTests : TestBase
         Assert.Null(OReflex.RunStaticMethod_Adv("ReflexProbe", "Ping"));
         Assert.Equal(1, ReflexProbe.Calls);
         Assert.Equal(3, OReflex.RunStaticMethod_Adv<int>("Tests.dll", "ReflexProbe", "Add", 1, 2));
+        // 静态类的静态方法不建实例就能跑
+        OReflex.RunStaticMethod("ReflexStatic, Tests", "Ping");
+        Assert.Equal(2, ReflexProbe.Calls);
+        Assert.Equal(8, OReflex.RunStaticMethod<int>("ReflexStatic, Tests", "Twice", 4));
+        Assert.Equal(6, OReflex.RunStaticMethod_Adv<int>("Tests.dll", "ReflexStatic", "Twice", 3));
 
         Assert.Contains(typeof(UIBehaviour), OType.GetBaseTypes(typeof(OEventClick)));
         Assert.DoesNotContain(typeof(OEventClick), OType.GetBaseTypes(typeof(OEventClick)));
@@ -112,6 +130,28 @@ public class HelpTests : TestBase
             Frames(1);
         }
         Assert.Equal(new[] { "fast", "slow" }, order);
+    }
+
+    // 两个工作线程一起取任务; 工作线程正要退出时来的任务照样跑
+    [Fact]
+    public void OThreadMissionsAddedWhileWorkersLeaveAllRun()
+    {
+        var g = new GameObject("ThreadTag");
+        g.SetActive(false);
+        g.AddComponent<OThread>().MaxThread = 2;
+        g.SetActive(true);
+        int done = 0;
+        // 上一轮刚跑完, 工作线程正要退出时来的新任务
+        for (int i = 0; i < 200; i++)
+        {
+            var ran = new CountdownEvent(2);
+            OThread.Run(() => ran.Signal(), () => done++);
+            OThread.Run(() => ran.Signal(), () => done++);
+            Assert.True(ran.Wait(2000), "round " + i);
+        }
+        Frames(1);
+        Assert.Equal(400, done);
+        Assert.False(g.GetComponent<OThread>().enabled);
     }
 
     // 7: OFPS 的标签显示 Update 量出的帧率

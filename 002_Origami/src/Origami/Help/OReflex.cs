@@ -34,14 +34,15 @@ namespace Origami.Help
         }
 
         /// <summary>
-        /// Despite the name, this needs a public parameterless constructor, because an instance is
-        /// always created and passed as the target. GetMethod only finds public members.
+        /// A static method runs without an instance; an instance method needs a public
+        /// parameterless constructor, since an instance is created as the target. GetMethod only
+        /// finds public members.
         /// </summary>
         public static void RunStaticMethod(string className, string staticMethod)
         {
             Type t = Type.GetType(className);
             var method = t.GetMethod(staticMethod);
-            object o = Activator.CreateInstance(t);
+            object o = method.IsStatic ? null : Activator.CreateInstance(t);
             method.Invoke(o, new object[0]);
         }
 
@@ -49,7 +50,7 @@ namespace Origami.Help
         {
             Type t = Type.GetType(className);
             var method = t.GetMethod(staticMethod);
-            object o = Activator.CreateInstance(t);
+            object o = method.IsStatic ? null : Activator.CreateInstance(t);
             method.Invoke(o, args);
         }
 
@@ -57,7 +58,7 @@ namespace Origami.Help
         {
             Type t = Type.GetType(className);
             var method = t.GetMethod(staticMethod);
-            object o = Activator.CreateInstance(t);
+            object o = method.IsStatic ? null : Activator.CreateInstance(t);
             return (T)method.Invoke(o, new object[0]);
         }
 
@@ -65,7 +66,7 @@ namespace Origami.Help
         {
             Type t = Type.GetType(className);
             var method = t.GetMethod(staticMethod);
-            object o = Activator.CreateInstance(t);
+            object o = method.IsStatic ? null : Activator.CreateInstance(t);
             return (T)method.Invoke(o, args);
         }
 
@@ -107,7 +108,7 @@ namespace Origami.Help
 						continue;
 					}
                     MethodInfo method = t.GetMethod(methodName);
-                    object oo = Activator.CreateInstance(t);
+                    object oo = method.IsStatic ? null : Activator.CreateInstance(t);
                     o = method.Invoke(oo, args);
                     return o;
                 }

@@ -100,7 +100,13 @@ namespace Origami.Help
             {
                 lock (_missionPool)
                 {
-                    return _missionPool.Dequeue();
+                    if (_missionPool.Count > 0)
+                    {
+                        return _missionPool.Dequeue();
+                    }
+                    // 队列已空, 本线程即将退出: 换上一个未启动的新线程, 让 AddMission 能再启动
+                    _allThread[_allThread.IndexOf(Thread.CurrentThread)] = new Thread(RunThreadStart);
+                    return null;
                 }
             }
         }
@@ -110,13 +116,14 @@ namespace Origami.Help
         /// </summary>
         public void RunThreadStart()
         {
-            // The count check and the dequeue take the lock separately. Another worker can empty
-            // the queue between the two steps.
-            while (MinssionPoolCount > 0)
+            // The empty check and the dequeue take the lock together, so two workers never race
+            // for the last mission.
+            Mission m;
+            while ((m = MinssionPoolDequeue) != null)
             {
-                // Each worker runs until the queue looks empty and then exits. A thread that has
-                // stopped cannot be restarted, so AddMission replaces it.
-                MinssionPoolDequeue.RunMissionEvent();
+                // Each worker runs until the queue is empty and then exits. A thread that has
+                // stopped cannot be restarted, so it leaves a fresh one in its place.
+                m.RunMissionEvent();
             }
         }
 
@@ -212,12 +219,19 @@ namespace Origami.Help
             /// </summary>
             public void RunMissionEvent()
             {
-                if (MissionEvent != null)
+                try
                 {
-                    MissionEvent();
+                    if (MissionEvent != null)
+                    {
+                        MissionEvent();
+                    }
                 }
-                // The flag is set even when MissionEvent is null. If MissionEvent throws, the flag
-                // is never set and the callback never runs.
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                // The flag is set even when MissionEvent is null or throws, so the callback still
+                // runs.
                 IsComplete = true;
             }
 

@@ -11,7 +11,8 @@ namespace Origami.IO
 	{
 		public DirectoryInfo _dir;
 
-		private static FileSystemInfo _file = null;
+		[ThreadStatic]
+		private static FileSystemInfo _file;
 
 		public ODirectory (string path)
 		{
@@ -346,7 +347,8 @@ namespace Origami.IO
 
 		public void CopyTo (string targetDir)
 		{
-			// _file is static, so it is shared by every instance and every copy call.
+			// _file is static per thread, so it is shared by every instance and every copy call on
+			// this thread.
 			_file = null;
 			if (Exists) {
 				CopyLoop (_dir, FixToSysPath (FullName), FixToSysPath (targetDir));
@@ -358,13 +360,14 @@ namespace Origami.IO
 			_file = null;
 			DirectoryInfo dir = new DirectoryInfo (sourceDir);
 			if (dir.Exists) {
-				CopyLoop (dir, FixToSysPath (sourceDir), FixToSysPath (targetDir));
+				CopyLoop (dir, FixToSysPath (dir.FullName), FixToSysPath (targetDir));
 			}
 		}
 
 		private static void CopyLoop (DirectoryInfo dir, string sourceDir, string targetDir)
 		{
 			FileSystemInfo[] sdirs = dir.GetFileSystemInfos ();
+			Directory.CreateDirectory (targetDir);
 
 			for (int i = 0; i < sdirs.Length; i++) {
 				_file = sdirs [i];
@@ -372,9 +375,8 @@ namespace Origami.IO
 				if (_file is DirectoryInfo) {
 					DirectoryInfo newDir = (_file as DirectoryInfo);
 					// Target paths come from swapping the source prefix inside each full name. The
-					// folder is created before recursing so its files have somewhere to land. The
-					// top target folder itself is not created here, so top-level files need it to
-					// exist.
+					// folder is created before recursing so its files have somewhere to land, as the
+					// top target folder is before the loop.
 					Directory.CreateDirectory (newDir.FullName.Replace (sourceDir, targetDir));
 					CopyLoop (newDir, sourceDir, targetDir);
 				} else {
@@ -398,13 +400,14 @@ namespace Origami.IO
 			_file = null;
 			DirectoryInfo dir = new DirectoryInfo (sourceDir);
 			if (dir.Exists) {
-				CopyLoop (dir, FixToSysPath (sourceDir), FixToSysPath (targetDir), func);
+				CopyLoop (dir, FixToSysPath (dir.FullName), FixToSysPath (targetDir), func);
 			}
 		}
 
 		private static void CopyLoop (DirectoryInfo dir, string sourceDir, string targetDir, Func<FileSystemInfo, bool> func)
 		{
 			FileSystemInfo[] sdirs = dir.GetFileSystemInfos ();
+			Directory.CreateDirectory (targetDir);
 
 			for (int i = 0; i < sdirs.Length; i++) {
 				_file = sdirs [i];

@@ -47,7 +47,7 @@ namespace Origami.IO
 
 		public string NameNoExtension {
 			// e.g. "a.png" gives "a".
-			get{ return _file.Name.Replace (Extension, string.Empty); }
+			get{ return Path.GetFileNameWithoutExtension (_file.Name); }
 		}
 
 		public string FullName {
@@ -334,9 +334,9 @@ namespace Origami.IO
 		/// </summary>
 		private static string GetFullPath (string path)
 		{
-			// A path without ":" is taken as project-relative and starting with "Assets".
+			// A path that is not rooted is taken as project-relative and starting with "Assets".
 			// Substring(6) drops that word, so "Assets/a.png" becomes dataPath + "/a.png".
-			if(path.IndexOf(":") < 0)
+			if(!Path.IsPathRooted(path))
 			{
 				//转换为以工程Assets目录为根目录的相对路径
 				path = (Application.dataPath + path.Substring (6)).Replace ("\\", "/");

@@ -101,7 +101,7 @@ namespace Origami.IO
 				return Encoding.UTF8;
 			}
 
-			FileStream fileStream = file.Open (FileMode.Open);
+			FileStream fileStream = file.OpenRead ();
 
 			//标点符号在UTF8下是3个byte EF BB BF
 			Encoding result = GetEncodingType (fileStream);
@@ -121,9 +121,9 @@ namespace Origami.IO
 			// counts as UTF8, since IsUTF8Bytes returns true before any index is read.
 			if (IsUTF8Bytes (sampleBytes) || (sampleBytes [0] == 0xEF && sampleBytes [1] == 0xBB && sampleBytes [2] == 0xBF)) {
 				r = Encoding.UTF8;
-			} else if (sampleBytes [0] == 0xFE && sampleBytes [1] == 0xFF && sampleBytes [2] == 0x00) {
+			} else if (sampleBytes [0] == 0xFE && sampleBytes [1] == 0xFF) {
 				r = Encoding.BigEndianUnicode;
-			} else if (sampleBytes [0] == 0xFF && sampleBytes [1] == 0xFE && sampleBytes [2] == 0x41) {
+			} else if (sampleBytes [0] == 0xFF && sampleBytes [1] == 0xFE) {
 				r = Encoding.Unicode;
 			}
 			br.Close ();
