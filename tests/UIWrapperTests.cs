@@ -186,6 +186,26 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         }
     }
 
+    // 回环服务器: 应答一次请求, 先运行 before
+    static HttpListener Serve(System.Action before, out string site)
+    {
+        var tcp = new TcpListener(IPAddress.Loopback, 0);
+        tcp.Start();
+        site = "http://localhost:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/";
+        tcp.Stop();
+        var http = new HttpListener();
+        http.Prefixes.Add(site);
+        http.Start();
+        Task.Run(() =>
+        {
+            var ctx = http.GetContext();
+            before();
+            ctx.Response.OutputStream.Write(Png(5, 6));
+            ctx.Response.Close();
+        });
+        return http;
+    }
+
     [Fact]
     public void Ico_PicturesFromResourcesUrlAndAtlas_GrayAlphaSize()
     {
@@ -197,24 +217,11 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         Assert.Equal(4, ico._img.sprite.texture.width);
 
         // 回环服务器上的图: 两个图标同时要同一地址, 只请求一次
-        var tcp = new TcpListener(IPAddress.Loopback, 0);
-        tcp.Start();
-        int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
-        tcp.Stop();
-        var http = new HttpListener();
-        http.Prefixes.Add("http://localhost:" + port + "/");
-        http.Start();
         int requests = 0;
-        Task.Run(() =>
-        {
-            var ctx = http.GetContext();
-            Interlocked.Increment(ref requests);
-            ctx.Response.OutputStream.Write(Png(5, 6));
-            ctx.Response.Close();
-        });
+        var http = Serve(() => Interlocked.Increment(ref requests), out string site);
         new GameObject("app").AddComponent<SUI>();
         var ico2 = new UI_Ico0(_root.Find("ico2"));
-        string url = "http://localhost:" + port + "/p.png";
+        string url = site + "p.png";
         ico.SetImg_Url(url, () => done++);
         ico2.SetImg_Url(url, () => done++);
         Until(() => done == 3);
@@ -266,22 +273,9 @@ con/fx: RectTransform Canvas Canvas.sortingOrder=5 TweenScale TweenScale._isRePl
         Assert.Equal(4, ico._img.sprite.texture.width);
 
         // 网址图未到时换成本地图: 迟到的网址图不覆盖它
-        var tcp = new TcpListener(IPAddress.Loopback, 0);
-        tcp.Start();
-        int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
-        tcp.Stop();
-        var http = new HttpListener();
-        http.Prefixes.Add("http://localhost:" + port + "/");
-        http.Start();
         var gate = new ManualResetEventSlim();
-        Task.Run(() =>
-        {
-            var ctx = http.GetContext();
-            gate.Wait();
-            ctx.Response.OutputStream.Write(Png(5, 6));
-            ctx.Response.Close();
-        });
-        ico.SetImg_Url("http://localhost:" + port + "/late.png", () => done++);
+        var http = Serve(() => gate.Wait(), out string site);
+        ico.SetImg_Url(site + "late.png", () => done++);
         ico.SetImg_Stream("Img/pic.png");
         gate.Set();
         Until(() => done == 3);
