@@ -501,7 +501,8 @@ namespace RENNOTIA
                 _press = _g.AddComponent<OGUI.OEventPress>();
             }
 
-            _ani = _g.GetComponent<TweenScale>();
+            // HasTween below takes a TweenScale already on the object and hooks the press to it.
+            _ani = null;
 
             // Old listeners are cleared first so wrapping the same button twice does not run the
             // handlers twice.
@@ -509,11 +510,6 @@ namespace RENNOTIA
             _press.Clear();
             _btn.OnClickEvent.Add(RunOnClick);
             _press.OnPressEvent.Add(RunOnPress);
-            // A scale tween already on the object is used for the press animation.
-            if (_ani != null)
-            {
-                _press.OnPressEvent.Add(OnBtnPress);
-            }
             // Every button gets the press scale tween by default; set HasTween to false to turn it
             // off.
             HasTween = true;
